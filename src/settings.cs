@@ -1,0 +1,107 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using TMPro;
+
+public class settings : MonoBehaviour
+{
+    public Toggle fpsCounter;
+    public Toggle tanksTracksFX;
+    public Dropdown graphics;
+    public Dropdown difficulty;
+    // Start is called before the first frame update
+    void Start()
+    {
+        bool enabled = false;
+        // A missing "fps" key reads as 0, so the counter starts off until the player turns it on.
+        if (PlayerPrefs.GetInt("fps") == 1)
+        {
+            enabled = true;
+        }
+        fpsCounter.isOn = enabled;
+
+        bool enabled2 = false;
+        // Seed the key so a first launch has track effects on; tacksCreate reads this key and
+        // removes itself when it is 0.
+        if (!PlayerPrefs.HasKey("trackFX"))
+        {
+            PlayerPrefs.SetInt("trackFX", 1);
+            
+        }
+        if (PlayerPrefs.GetInt("trackFX") == 1)
+        {
+            enabled2 = true;
+        }
+        tanksTracksFX.isOn = enabled2;
+
+        if (PlayerPrefs.HasKey("quality"))
+        {
+            QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality"));
+            graphics.value = PlayerPrefs.GetInt("quality");
+        }
+
+        // Difficulty is stored only as a delay: 0 maps to dropdown entry 1 and 0.5 maps to entry
+        // 0. Any other stored value leaves the dropdown unchanged.
+        if (!PlayerPrefs.HasKey("delay"))
+        {
+            PlayerPrefs.SetFloat("delay", 0);
+        }
+        if (PlayerPrefs.GetFloat("delay",1) == 0)
+        {
+            difficulty.value = 1;
+        }
+        if (PlayerPrefs.GetFloat("delay",0) == 0.5f)
+        {
+            difficulty.value = 0;
+        }
+    }
+
+    public void Fps(bool enabled)
+    {
+        int num = 0;
+        if (enabled)
+        {
+            num = 1;
+        }
+        PlayerPrefs.SetInt("fps", num);
+    }
+
+
+    public void tankTrack(bool enabled)
+    {
+        int num = 0;
+        if (enabled)
+        {
+            num = 1;
+        }
+        PlayerPrefs.SetInt("trackFX", num);
+    }
+
+
+    public void SetGraphics(int value)
+    {
+        QualitySettings.SetQualityLevel(value);
+        PlayerPrefs.SetInt("quality", value);
+    }
+
+    /// <summary>
+    /// Indices other than 0 or 1 store nothing, so the previous delay stays in place.
+    /// </summary>
+    public void SetDifficulty(int value)
+    {
+        if (value == 0)
+        {
+            PlayerPrefs.SetFloat("delay", 0.5f);
+        }
+        else if (value == 1)
+        {
+            PlayerPrefs.SetFloat("delay", 0f);
+        }
+    }
+
+    public void OpenURL()
+    {
+        Application.OpenURL("https://community.example/game");
+    }
+
+}
