@@ -79,7 +79,7 @@ public class CameraMove : MonoBehaviour {
                 float persent = (dist1 * 100f) / (max-min);
 
                 float ypos = maxDownPos + (persent * maxUpPos) / 100;
-                cam.position.Set(cam.position.x, Mathf.Lerp(cam.position.y,ypos,Time.fixedDeltaTime*10), cam.position.y);
+                cam.position = new Vector3(cam.position.x, Mathf.Lerp(cam.position.y, ypos, Time.fixedDeltaTime*10), cam.position.z);
                 // The centre sum is cleared after use so the next step starts fresh.
                 direction = Vector3.zero;
             }

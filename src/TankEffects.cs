@@ -81,7 +81,7 @@ public class TankEffects : MonoBehaviour
         }
         Bodys[id].SetActive(true);
 
-        tm.speed = speed;
+        tm.maxSpeed = speed;
         tm.rotateSpeed = rotateSpeed;
 
         th.health = health;

@@ -26,7 +26,8 @@ public class TankMove : MonoBehaviour
     public float rotateSpeed = 2;
     public float flipPower = 7;
 
-    float maxSpeed;
+    [HideInInspector]
+    public float maxSpeed;
 
     public string RightKey = "right";
     public string LeftKey = "left";

@@ -19,9 +19,7 @@ public class TranslateToPoint : MonoBehaviour
                 Destroy(gameObject);
             }
 
-            // Translate moves by the target's world position, in local space, rather than toward
-            // it.
-            transform.Translate(target.position * Time.deltaTime*0.1f*speed);
+            transform.position = Vector3.MoveTowards(transform.position, target.position, Time.deltaTime * 0.1f * speed);
         }
     }
 }
