@@ -109,7 +109,7 @@ public static class Battle
         fire.isBot = isBot;
         fire.bulletSpeed = 100;
         fire.damage = 2;
-        fire.SwingingEnable = true;
+        fire.SwingingEnable = !isBot;
         return fire;
     }
 
@@ -159,7 +159,8 @@ public static class Battle
         move.AllFire = new[] { flak };
         move.AllGuns = new[] { rapid };
         move.line = Inactive("line", root.transform);
-        move.boostFX = Inactive("nitro", root.transform);
+        // Only the player's tank has nitro: its effect drives the main camera's view.
+        move.boostFX = isBot ? null : Inactive("nitro", root.transform);
 
         TankHealth health = root.AddComponent<TankHealth>();
         health.DestroyedGO = wreck;
