@@ -15,7 +15,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.IsInitOnly && (t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly && (t.Assembly == engine || f.IsPublic || f.IsDefined(typeof(SerializeField))))
                         yield return f;
         }
 
@@ -24,7 +24,7 @@ namespace UnityEngine
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
             if (source == null)
                 return original;
-            var map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy = Copy(source, map);
             foreach (var pair in map.ToList())
                 if (pair.Key is Component from && !(from is Transform))

@@ -50,15 +50,11 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static int GetInt(string key) => GetInt(key, 0);
-
-        public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+        public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
         public static void SetInt(string key, int value) => values[key] = value;
 
-        public static float GetFloat(string key) => GetFloat(key, 0);
-
-        public static float GetFloat(string key, float defaultValue) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0) => values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 
         public static void SetFloat(string key, float value) => values[key] = value;
     }

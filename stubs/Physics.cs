@@ -155,8 +155,6 @@ namespace UnityEngine
             return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
         }
 
-        internal static bool Overlapping(Collider a, Collider b) => Overlap(a, b);
-
         // The solid colliders a collider overlaps, leaving out its own object and those below it.
         internal static List<Collider> Touching(Collider self) =>
             All().Where(c => !c.isTrigger && !self.isTrigger && !IsWithin(c.transform, self.transform) && Overlap(self, c)).ToList();
