@@ -27,6 +27,9 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.InScene && g.activeInHierarchy).ToList();
 
+        // The live components of a kind on the active objects of the scene.
+        internal static List<T> Live<T>() => Live().SelectMany(g => g.components).OfType<T>().ToList();
+
         // Builds level i whenever Application.LoadLevel(i) runs.
         public static void RegisterLevels(Action<int> builder) => levelBuilder = builder;
 
@@ -40,10 +43,7 @@ namespace UnityEngine
         // Empties the scene, preferences, keys, time and answers, as a new run of the game.
         public static void Reset()
         {
-            objects.Clear();
-            destroys.Clear();
-            invokes.Clear();
-            triggerPairs.Clear();
+            ClearScene();
             PlayerPrefs.values.Clear();
             Input.held.Clear();
             Input.down.Clear();
@@ -112,14 +112,19 @@ namespace UnityEngine
         static void Load(int level)
         {
             Application.levelToLoad = null;
-            foreach (GameObject g in objects.ToList())
-                Remove(g);
-            objects.Clear();
-            invokes.Clear();
-            destroys.Clear();
-            triggerPairs.Clear();
+            ClearScene();
             Application.loadedLevel = level;
             levelBuilder?.Invoke(level);
+        }
+
+        static void ClearScene()
+        {
+            foreach (GameObject g in objects)
+                g.destroyed = true;
+            objects.Clear();
+            destroys.Clear();
+            invokes.Clear();
+            triggerPairs.Clear();
         }
 
         static void Remove(Object target)
@@ -146,7 +151,7 @@ namespace UnityEngine
         // Start once, then the named call, on every enabled script of an active object.
         static void Run(string method)
         {
-            foreach (Behaviour b in Live().SelectMany(g => g.components).OfType<Behaviour>().ToList())
+            foreach (Behaviour b in Live<Behaviour>())
             {
                 if (!b.enabled || !b || !b.gameObject.activeInHierarchy)
                     continue;

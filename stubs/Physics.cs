@@ -147,7 +147,7 @@ namespace UnityEngine
     public static class Physics
     {
         internal static IEnumerable<Collider> All() =>
-            Host.Live().SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToList();
+            Host.Live<Collider>().Where(c => c.enabled && !c.destroyed).ToList();
 
         static bool Overlap(Collider a, Collider b)
         {
@@ -265,7 +265,7 @@ namespace UnityEngine
         // One fixed step: bodies move, then triggers report the colliders that newly overlap them.
         internal static void Step()
         {
-            foreach (Rigidbody body in Host.Live().SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+            foreach (Rigidbody body in Host.Live<Rigidbody>())
                 if (!body.destroyed)
                     body.Step();
             var now = new HashSet<(Collider, Collider)>();
