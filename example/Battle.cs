@@ -103,7 +103,8 @@ public static class Battle
     static Fire Gun(string name, Transform parent, GameObject shell, bool isBot)
     {
         GameObject turret = Make(name, parent, new Vector3(0, 0.3f, 0));
-        Fire fire = Make("gun", turret.transform).AddComponent<Fire>();
+        // The tank's own gun is the base flak itself, as TankEffects and Fire.Start take it.
+        Fire fire = (name == "base flak" ? turret : Make("gun", turret.transform)).AddComponent<Fire>();
         fire.bulletSpawnPoint = Make("SpawnPoint", fire.transform, new Vector3(0, 0, 1)).transform;
         fire.Bullet = shell;
         fire.isBot = isBot;
@@ -114,8 +115,8 @@ public static class Battle
     }
 
     /// <summary>
-    /// Tank root / Body / base flak / gun, the tracks, the line, nitro, a second gun, a second
-    /// hull and a mine, as TankEffects, Fire and tacksCreate climb them.
+    /// Tank root / Body / base flak, the tracks, the line, nitro, a second flak / gun, a second hull
+    /// and a mine, as TankEffects, Fire and tacksCreate climb them.
     /// </summary>
     static GameObject Tank(bool isBot, GameObject shell, GameObject bar, GameObject wreck)
     {
@@ -169,7 +170,7 @@ public static class Battle
 
         TankEffects effects = root.AddComponent<TankEffects>();
         effects.ShieldFX = Inactive("shield", root.transform);
-        effects.Flaks = new[] { flak.transform.parent.gameObject, rapid.transform.parent.gameObject };
+        effects.Flaks = new[] { flak.gameObject, rapid.transform.parent.gameObject };
         effects.Bodys = new[] { Make("hull", body), Inactive("heavy hull", body) };
         effects.mines = new[] { mine.gameObject };
 
@@ -234,9 +235,9 @@ public static class Battle
         creator.CreateFx = Host.Prefab(Make("BoxFX"));
         creator.SpawnPoints = new[]
         {
-            Make("Spot", spawner.transform, new Vector3(-8, 0.5f, 0)).transform,
-            Make("Spot", spawner.transform, new Vector3(8, 0.5f, 0)).transform,
-            Make("Spot", spawner.transform, new Vector3(0, 0.5f, -8)).transform,
+            Make("Spot", spawner.transform, new Vector3(-8, 3, 0)).transform,
+            Make("Spot", spawner.transform, new Vector3(8, 3, 0)).transform,
+            Make("Spot", spawner.transform, new Vector3(0, 3, -8)).transform,
         };
         string[] kinds = { "gun", "body", "heal", "shield", "mine" };
         creator.EffectObjects = new GameObject[kinds.Length];
@@ -244,6 +245,7 @@ public static class Battle
         {
             GameObject box = Host.Prefab(Make("Box " + kinds[i], null, Vector3.zero, "upBox"));
             box.AddComponent<BoxCollider>();
+            box.AddComponent<Rigidbody>();
             effectActivator effect = box.AddComponent<effectActivator>();
             effect.BonusFx = creator.CreateFx;
             effect.ElectroFlak = i == 0;

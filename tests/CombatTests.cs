@@ -174,7 +174,7 @@ public class CombatTests
     }
 
     [Fact]
-    public void BoxesDropAtTheSpawnPointsUpToFive()
+    public void BoxesDropAtTheSpawnPointsUpToFiveAndSkipATakenSpot()
     {
         Play.Battle();
         var c = Named("Boxes").GetComponent<EffectCreator>();
@@ -184,7 +184,12 @@ public class CombatTests
         Host.Seconds(4);
         var boxes = GameObject.FindGameObjectsWithTag("upBox");
         Assert.Equal(5, boxes.Length);
-        Assert.All(boxes, x => Assert.Contains(c.SpawnPoints, s => s.position == x.transform.position));
+        Vector3 Above(GameObject x) => new Vector3(x.transform.position.x, 3, x.transform.position.z);
+        Assert.All(boxes, x => Assert.Contains(Above(x), c.SpawnPoints.Select(s => s.position)));
+        Assert.All(boxes.Take(3), x => Assert.Equal(0.5f, x.transform.position.y, 0.01f));
+        // The fourth box finds the first under its spot, so it lands on the second.
+        Assert.Equal(Above(boxes[1]), Above(boxes[3]));
+        Assert.Equal(1.5f, boxes[3].transform.position.y, 0.01f);
     }
 
     [Theory]

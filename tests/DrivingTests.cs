@@ -62,9 +62,10 @@ public class DrivingTests
         Assert.True(body.up.y > 0.999f);
     }
 
-    // The helper comes on only when the marker moves onto an enemy while loaded.
-    [Theory, InlineData(false), InlineData(true)]
-    public void DoubleTapFlipsWithTheLineOrWithTheHelperFiresInstead(bool helper)
+    // The helper comes on only when the marker moves onto an enemy while loaded; a gun box then
+    // hides the base flak, which launches nothing.
+    [Theory, InlineData(false, false), InlineData(true, false), InlineData(true, true)]
+    public void DoubleTapFlipsWithTheLineOrWithTheHelperFiresInstead(bool helper, bool gunBox)
     {
         Transform t = Begin(0);
         if (helper)
@@ -75,6 +76,8 @@ public class DrivingTests
             t.rotation = Quaternion.identity;
             Host.Frame();
         }
+        if (gunBox)
+            t.GetComponent<TankEffects>().NewFlak(1);
         GameObject line = t.Find("line").gameObject;
         float yaw = t.eulerAngles.y;
         Tap("right");
@@ -83,11 +86,9 @@ public class DrivingTests
         Assert.True(line.activeSelf);
         Host.Seconds(0.5f);
         Assert.False(line.activeSelf);
+        Assert.Equal(helper && !gunBox, Play.Tank(true).GetComponent<TankHealth>().health < 8);
         if (helper)
-        {
             Assert.InRange(t.eulerAngles.y - yaw, 0, 30);
-            Assert.InRange(Fill(), 0, 0.5);
-        }
         else
             Assert.InRange(t.eulerAngles.y - yaw, 60, 120);
     }
