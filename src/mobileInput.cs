@@ -22,6 +22,8 @@ public class mobileInput : MonoBehaviour
                     tm = move;
                     tm.fireImage = fireImage;
                     tm.callFire(true);
+                    // A new tank starts in gear 2, whatever the slider showed for the last one.
+                    gearSlider.SetValue(2);
                     break;
                 }
             }
@@ -32,6 +34,26 @@ public class mobileInput : MonoBehaviour
     {
         gear = Mathf.RoundToInt(value);
         tm.SetGearValue(gear);
+    }
+
+    /// <summary>
+    /// The turn buttons: 1 right, -1 left, 0 when lifted.
+    /// </summary>
+    public void RotateChange(int value)
+    {
+        tm.RotateValueSet(value);
+    }
+
+    /// <summary>
+    /// The fire button: pressing fires a shell and starts the rapid gun, lifting stops it.
+    /// </summary>
+    public void FireChange(bool pressed)
+    {
+        if (pressed)
+        {
+            tm.callFire(false);
+        }
+        tm.callGunFire(pressed);
     }
 
     /// <summary>

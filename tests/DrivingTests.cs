@@ -29,6 +29,13 @@ public class DrivingTests
         return s;
     }
 
+    // The scene's buttons call mobileInput, which the host reaches on a mobile platform.
+    static mobileInput Touch()
+    {
+        Host.mobilePlatform = true;
+        return GameObject.Find("UI").GetComponent<mobileInput>();
+    }
+
     static float Fill() => GameObject.Find("FireButton").GetComponent<Image>().fillAmount;
 
     static void Tap(string key)
@@ -93,6 +100,26 @@ public class DrivingTests
             Assert.InRange(t.eulerAngles.y - yaw, 60, 120);
     }
 
+    [Fact]
+    public void TurnButtonsTurnWhileHeldAndADoubleTapFlips()
+    {
+        Transform t = Begin(270);
+        mobileInput input = Touch();
+        input.RotateChange(-1);
+        Host.Seconds(0.5f);
+        input.RotateChange(0);
+        Assert.InRange(t.eulerAngles.y, 175, 195);
+        Host.Seconds(0.5f);
+        for (int i = 0; i < 2; i++)
+        {
+            input.RotateChange(1);
+            Host.Frame();
+            input.RotateChange(0);
+            Host.Frame();
+        }
+        Assert.True(t.Find("line").gameObject.activeSelf);
+    }
+
     [Theory, InlineData("left", 1), InlineData("right", 25)]
     public void NoFlipByTheOppositeKeyOrAfterTheWindow(string second, int gap)
     {
@@ -130,6 +157,16 @@ public class DrivingTests
     }
 
     [Fact]
+    public void TheSliderGoesBackToGearTwoForTheRespawnedTank()
+    {
+        Begin();
+        GearSlider s = Slider(-100);
+        Play.Tank(false).GetComponent<TankHealth>().takeDamage(99);
+        Host.Seconds(5.5f);
+        Assert.Equal(2, s.value);
+    }
+
+    [Fact]
     public void GearZeroHalvesTheTurnRate()
     {
         Transform t = Begin();
@@ -159,14 +196,15 @@ public class DrivingTests
     }
 
     [Fact]
-    public void TheCooldownBlocksASecondShellFromTheFireButton()
+    public void TheFireButtonLaunchesAShellAndTheCooldownBlocksTheNext()
     {
-        Transform t = Begin();
+        Begin();
+        mobileInput input = Touch();
         Host.Seconds(2);
-        TankMove m = t.GetComponent<TankMove>();
-        m.callFire(false);
+        input.FireChange(true);
+        input.FireChange(false);
         Host.Seconds(0.5f);
-        m.callFire(false);
+        input.FireChange(true);
         Host.Frame();
         Assert.InRange(Fill(), 0.2, 0.4);
     }
@@ -175,14 +213,13 @@ public class DrivingTests
     public void RapidGunHitsTheEnemyInItsRayEachRateWhileFiring(bool touch)
     {
         Transform t = Begin(0);
-        Host.mobilePlatform = touch;
+        mobileInput input = touch ? Touch() : null;
         t.GetComponent<TankEffects>().NewFlak(1);
-        TankMove m = t.GetComponent<TankMove>();
         TankHealth bot = Play.Tank(true).GetComponent<TankHealth>();
-        if (touch) m.callGunFire(true); else Host.Press("left ctrl");
+        if (touch) input.FireChange(true); else Host.Press("left ctrl");
         Host.Seconds(0.5f);
         Assert.InRange(bot.health, 3, 4);
-        if (touch) m.callGunFire(false); else Host.Release("left ctrl");
+        if (touch) input.FireChange(false); else Host.Release("left ctrl");
         int left = bot.health;
         Host.Seconds(0.3f);
         Assert.Equal(left, bot.health);
