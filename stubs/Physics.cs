@@ -121,16 +121,24 @@ namespace UnityEngine
                 return;
             velocity += Vector3.up * -9.81f * Time.fixedDeltaTime;
             transform.position += velocity * Time.fixedDeltaTime;
+            bool resting = false;
             foreach (Collider own in gameObject.components.OfType<Collider>().ToList())
                 foreach (Collider other in Physics.Touching(own))
                 {
                     Vector3 push = Physics.PushOut(own, other);
                     transform.position += push;
+                    resting |= push.y > 0;
                     Vector3 n = push.normalized;
                     float into = Vector3.Dot(velocity, n);
                     if (into < 0)
                         velocity -= n * into;
                 }
+            // Friction of what it rests on (Unity's default 0.6) slows the slide along the ground.
+            if (resting)
+            {
+                var slide = new Vector3(velocity.x, 0, velocity.z);
+                velocity += Vector3.MoveTowards(slide, Vector3.zero, 0.6f * 9.81f * Time.fixedDeltaTime) - slide;
+            }
         }
     }
 
