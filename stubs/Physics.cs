@@ -133,8 +133,8 @@ namespace UnityEngine
                     if (into < 0)
                         velocity -= n * into;
                 }
-            // Friction of what it rests on (Unity's default 0.6) slows the slide along the ground.
-            if (resting)
+            // Friction of what it rests on (Unity's default 0.6) slows the slide along the ground; a ball rolls on.
+            if (resting && GetComponent<SphereCollider>() == null)
             {
                 var slide = new Vector3(velocity.x, 0, velocity.z);
                 velocity += Vector3.MoveTowards(slide, Vector3.zero, 0.6f * 9.81f * Time.fixedDeltaTime) - slide;
