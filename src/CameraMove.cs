@@ -39,14 +39,17 @@ public class CameraMove : MonoBehaviour {
         {
             if (!autoRotate)
             {
+                int alive = 0;
                 for (int i = 0; i < tanks.Length; i++)
                 {
                     if (tanks[i] != null)
+                    {
                         direction += tanks[i].transform.position;
+                        alive++;
+                    }
 
                 }
-                // Divides by the whole array length, destroyed entries included.
-                direction /= tanks.Length;
+                direction /= Mathf.Max(alive, 1);
                 float maxDist = 0;
                 for (int i = 0; i < tanks.Length; i++)
                 {

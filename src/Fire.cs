@@ -134,9 +134,9 @@ public class Fire : MonoBehaviour {
 				aim.transform.position = hit.point + hit.normal/10;
 				
 				if (hit.transform.tag == "tank" || hit.transform.tag == "base") {
-					// Colour is only recomputed when the target changes; the same target keeps its
-					// last colour.
-					if (hitLast.transform != hit.transform) {
+					// Colour is only recomputed when the target changes or the gun is loaded, so the
+					// helper that reloading forced off comes back on the same target.
+					if (hitLast.transform != hit.transform || rateTime <= 0) {
 						// Anything tagged tank or base must carry a PlayerManager, or this lookup
 						// fails.
 						if (hit.transform.GetComponent<PlayerManager>().CommandID != pm.CommandID) {

@@ -57,7 +57,7 @@ public class TankHealth : MonoBehaviour
         if (!shield || damage <= 0)
         {
             health -= damage;
-            if (health <= 0)
+            if (health <= 0 && health + damage > 0)
             {
                 Instantiate(DestroyedGO, transform.position,Quaternion.identity);
                 Destroy(Mytext.gameObject);

@@ -101,7 +101,7 @@ public class TankMove : MonoBehaviour
         }
 
 
-        if (!dontForwardMoving)
+        if (!dontForwardMoving && !dontMove)
         {
             if (rb != null)
             {

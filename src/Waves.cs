@@ -61,7 +61,7 @@ public class Waves : MonoBehaviour
             }
             // This is the percentage of wave children still alive times 3, so the bar is 300 units
             // wide when full. For example, 5 of 10 left gives 150.
-            float finalWaveProcess = Mathf.Round(ObjInWave*100 / maxObjInWave);
+            float finalWaveProcess = Mathf.Round(ObjInWave*100 / Mathf.Max(maxObjInWave, 1));
             finalWaveProcess = finalWaveProcess * 3;
 
             healthBar.sizeDelta = new Vector2(finalWaveProcess,healthBar.sizeDelta.y);

@@ -256,6 +256,7 @@ namespace UnityEngine
         public static int CeilToInt(float v) => (int)Math.Ceiling(v);
         public static int FloorToInt(float v) => (int)Math.Floor(v);
         public static int RoundToInt(float v) => (int)Math.Round(v);
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random

@@ -67,9 +67,14 @@ public class DrivingTests
         Assert.InRange(t.position.x, 47, 50);
         Assert.Equal(0.5, t.position.y, 0.05);
         Assert.True(body.up.y > 0.999f);
+
+        t.GetComponent<TankMove>().Static = true;
+        Transform still = Object.Instantiate(t.gameObject, new Vector3(30, 0.5f, 0), t.rotation).transform;
+        Host.Seconds(1);
+        Assert.Equal(30, still.position.x, 0.01);
     }
 
-    // The helper comes on only when the marker moves onto an enemy while loaded; a gun box then
+    // The helper comes on while the marker is on an enemy and the gun is loaded; a gun box then
     // hides the base flak, which launches nothing.
     [Theory, InlineData(false, false), InlineData(true, false), InlineData(true, true)]
     public void DoubleTapFlipsWithTheLineOrWithTheHelperFiresInstead(bool helper, bool gunBox)

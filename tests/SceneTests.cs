@@ -79,6 +79,13 @@ public class SceneTests
         GameObject.Destroy(w.waves[0].transform.GetChild(0).gameObject);
         Host.Frames(2);
         Assert.True(w.startButton.activeSelf && !w.waves[0].activeSelf && GameObject.Find("Done(Clone)"));
+
+        GameObject.Destroy(w.waves[1].transform.GetChild(0).gameObject);
+        GameObject.Destroy(w.waves[1].transform.GetChild(1).gameObject);
+        Host.Frame();
+        w.StartWave();
+        Host.Seconds(1.1f);
+        Assert.True(w.startButton.activeSelf && !w.waves[1].activeSelf);
     }
 
     [Fact]
