@@ -176,7 +176,7 @@ public class Fire : MonoBehaviour {
 	public void fire() {
 
 		if (mineCreator) {
-			GameObject mine = (GameObject)Instantiate(Bullet, bulletSpawnPoint.position, Quaternion.identity);
+			GameObject mine = Instantiate(Bullet, bulletSpawnPoint.position, Quaternion.identity);
 			mine.GetComponent<global::bullet>().Shot(damage, 0, explosionRadius, explosionForce, pm);
 			gameObject.SetActive(false);	
 
@@ -192,7 +192,7 @@ public class Fire : MonoBehaviour {
 		if (Particle2 != null) {
 			MonoBehaviour.Instantiate(Particle2, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 		}
-		GameObject bullet = (GameObject)Instantiate(Bullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
+		GameObject bullet = Instantiate(Bullet, bulletSpawnPoint.position, bulletSpawnPoint.rotation);
 		float multiplier = 1;
 		if (!isBot) {
 

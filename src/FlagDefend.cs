@@ -185,7 +185,7 @@ public class FlagDefend : MonoBehaviour {
 				indicator.material.color = teamColors[id];
 				particles.startColor = teamColors[id];
 
-				GameObject spawn = (GameObject)Instantiate(ChangeFX, transform.position, Quaternion.identity);
+				GameObject spawn = Instantiate(ChangeFX, transform.position, Quaternion.identity);
 
 				spawn.transform.rotation = ChangeFX.transform.rotation;
 
@@ -225,9 +225,8 @@ public class FlagDefend : MonoBehaviour {
 			audio.clip = changingFx;
 			audio.Play();
 
-			float j = t;
 			// Pitch rises with each bar, e.g. five bars gives 1.0.
-			audio.pitch = 0.5f + j / 10;
+			audio.pitch = 0.5f + t / 10f;
 		}
 		lastIk = t;
 	}

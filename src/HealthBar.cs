@@ -28,9 +28,7 @@ public class HealthBar : MonoBehaviour {
 		healthText.text = health.ToString();
 
 		// maxHealth must be non-zero; the result sets the bar fill.
-		float mp = health / maxHealth;
-
-		bar.fillAmount = mp;
+		bar.fillAmount = health / maxHealth;
 
 		Text spawnText = Instantiate(HealthChangePrefab, transform.position + transform.up * Random.Range(1.8f, 2f) + transform.forward * Random.Range(-0.3f, 0.3f) + transform.right * Random.Range(-0.3f, 0.3f), Quaternion.identity).transform.GetChild(0).GetComponent<Text>();
 
