@@ -18,8 +18,8 @@ public class TankBase : MonoBehaviour
         tanksCreated = new GameObject[tanks.Length];
         for (int i = 0; i < times.Length; i++)
         {
-            // The first spawn comes about 3.1 s after start. Later respawns wait 5 s after a
-            // tank's slot becomes empty.
+            // The first spawn comes about 3.1 s after start. Later respawns wait deathTime seconds
+            // after a tank's slot becomes empty.
             times[i] = 3.1f;
         }
     }
@@ -35,7 +35,7 @@ public class TankBase : MonoBehaviour
                 times[i] -= Time.fixedDeltaTime;
                 if (times[i] < 0)
                 {
-                    times[i] = 5;
+                    times[i] = deathTime;
                     // Non-child tanks are spaced 1.3 units apart along world X by index, for
                     // example index 2 lands at x + 2.6. Child spawns all use the spawn point
                     // itself.
