@@ -10,7 +10,7 @@ public class Parts : MonoBehaviour
             bullet b = transform.GetChild(i).GetComponent<bullet>();
             if (b != null)
             {
-                b.I = parent;
+                b.shooter = parent;
             }
         }
     }

@@ -56,7 +56,7 @@ public class TankEffects : MonoBehaviour
     {
         ShieldFX.SetActive(false);
         th.shield = false;
-        th.tm.ProtectOff();
+        th.healthBar.ProtectOff();
     }
 
     /// <summary>

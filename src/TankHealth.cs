@@ -7,7 +7,7 @@ public class TankHealth : MonoBehaviour
     public int health = 8;
 
     [HideInInspector]
-    public HealthBar tm;
+    public HealthBar healthBar;
 
     [HideInInspector]
     public int maxHealth;
@@ -27,9 +27,9 @@ public class TankHealth : MonoBehaviour
         // The inspector value of health becomes the cap. Later heals are clamped to it.
         maxHealth = health;
         Mytext = Instantiate(text, transform.position, Quaternion.identity).transform;
-        tm = Mytext.GetComponent<HealthBar>();
-        tm.Inst(HealthBarColor);
-        tm.ChangeValue(0, health, maxHealth);
+        healthBar = Mytext.GetComponent<HealthBar>();
+        healthBar.Inst(HealthBarColor);
+        healthBar.ChangeValue(0, health, maxHealth);
         if (tag == "base")
         {
             Mytext.GetChild(0).transform.localScale = new Vector3(2, 2, 1);
@@ -74,7 +74,7 @@ public class TankHealth : MonoBehaviour
             {
                 health = maxHealth;
             }
-            tm.ChangeValue(-damage, health, maxHealth);
+            healthBar.ChangeValue(-damage, health, maxHealth);
         }
         else
         {
@@ -82,7 +82,7 @@ public class TankHealth : MonoBehaviour
             {
                 GetComponent<TankEffects>().ShieldOff();
                 shield = false;
-                tm.ProtectOff();
+                healthBar.ProtectOff();
             }
 
         }
@@ -91,7 +91,7 @@ public class TankHealth : MonoBehaviour
     public void shieldTrue()
     {
         shield = true;
-        tm.ProtectOn();
+        healthBar.ProtectOn();
     }
 
 

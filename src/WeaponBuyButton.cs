@@ -20,7 +20,7 @@ public class WeaponBuyButton : MonoBehaviour
     public void SendBuyBoxInfo()
     {
         buyBox.gameObject.SetActive(true);
-        buyBox.SetDate(weaponPrice, weapon);
+        buyBox.SetData(weaponPrice, weapon);
        
     }
 
@@ -29,7 +29,7 @@ public class WeaponBuyButton : MonoBehaviour
         player = p;
     }
 
-    public void SetDate(int price,GameObject go)
+    public void SetData(int price,GameObject go)
     {
         weaponPrice = price;
         weapon = go;

@@ -17,7 +17,7 @@ public class bullet : MonoBehaviour {
     public float DestroyTime;
     bool c;
     [HideInInspector]
-    public PlayerManager I;
+    public PlayerManager shooter;
     [Header ("Settings")]
     public bool ExplosionDamage = true;
     [HideInInspector]
@@ -33,8 +33,8 @@ public class bullet : MonoBehaviour {
     private Collider[] colliders;
 
     void Start () {
-        if (I == null) {
-            I = this.gameObject.AddComponent<PlayerManager> ();
+        if (shooter == null) {
+            shooter = this.gameObject.AddComponent<PlayerManager> ();
         }
     }
 
@@ -79,8 +79,8 @@ public class bullet : MonoBehaviour {
         // hit is a field, so a hit from an earlier step stays set and is acted on again until the
         // projectile is destroyed.
         if (hit.transform != null) {
-            if (I != null) {
-                if (hit.transform.gameObject != I.gameObject) {
+            if (shooter != null) {
+                if (hit.transform.gameObject != shooter.gameObject) {
                     Detected (hit.transform.gameObject);
                 }
             }
@@ -97,7 +97,7 @@ public class bullet : MonoBehaviour {
         speed = Speed;
         explosionForce = ExplosionForce;
         explosionRadius = ExplosionRadius;
-        I = ShottingParent;
+        shooter = ShottingParent;
     }
 
     void InstantiateParts () {
@@ -106,7 +106,7 @@ public class bullet : MonoBehaviour {
         if (DestroyTime <= 0) {
             // When the timer ends, the projectile is replaced by newBullet, which inherits the
             // same shooter.
-            Instantiate (newBullet, transform.position, transform.rotation).GetComponent<Parts> ().SetParent (I);
+            Instantiate (newBullet, transform.position, transform.rotation).GetComponent<Parts> ().SetParent (shooter);
             Destroy (this.gameObject);
         }
     }
@@ -121,7 +121,7 @@ public class bullet : MonoBehaviour {
     }
 
     public void Detected (GameObject collision) {
-        if (collision.transform == I.transform) {
+        if (collision.transform == shooter.transform) {
             return;
         }
 
@@ -139,7 +139,7 @@ public class bullet : MonoBehaviour {
 
     void DamageAndTakeEffect (GameObject collision, int damageValue) {
         // Each object is damaged at most once in a row, and never when on the shooter's team.
-        if (lastCollisionDetectingObject != collision && collision.transform.GetComponent<PlayerManager> ().CommandID != I.CommandID) {
+        if (lastCollisionDetectingObject != collision && collision.transform.GetComponent<PlayerManager> ().CommandID != shooter.CommandID) {
             collision.transform.GetComponent<TankHealth> ().takeDamage (damageValue);
             if (isFreezer) {
                 collision.transform.GetComponent<PlayerManager> ().freeze (freezeTime);

@@ -136,8 +136,8 @@ public class CombatTests
         var p = Player;
         var h = Health(p);
         h.takeDamage(3);
-        Assert.Equal(0.625f, h.tm.bar.fillAmount, 0.001f);
-        Assert.Equal("5", h.tm.healthText.text);
+        Assert.Equal(0.625f, h.healthBar.bar.fillAmount, 0.001f);
+        Assert.Equal("5", h.healthBar.healthText.text);
         var pop = Named("Popup(Clone)").transform.GetChild(0);
         Assert.Equal("-3", pop.GetComponent<UnityEngine.UI.Text>().text);
         float y = pop.position.y;
@@ -168,7 +168,7 @@ public class CombatTests
         Assert.Equal(hp, h.health);
         Assert.Equal(keeps, h.shield);
         Assert.Equal(keeps, g.GetComponent<TankEffects>().ShieldFX.activeSelf);
-        Assert.Equal(keeps, h.tm.protectectImage.activeSelf);
+        Assert.Equal(keeps, h.healthBar.protectectImage.activeSelf);
         h.takeDamage(3);
         Assert.Equal(keeps ? hp : hp - 3, h.health);
     }

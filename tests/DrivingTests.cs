@@ -189,7 +189,7 @@ public class DrivingTests
         t.GetComponent<TankEffects>().BulletSpeedMultiplier = 2;
         Tap("left ctrl");
         Transform s = GameObject.Find("Shell(Clone)").transform;
-        Assert.Same(t.GetComponent<PlayerManager>(), s.GetComponent<bullet>().I);
+        Assert.Same(t.GetComponent<PlayerManager>(), s.GetComponent<bullet>().shooter);
         float x = s.position.x;
         Host.Frames(3);
         Assert.True(Camera.main.fieldOfView > 62);
