@@ -74,7 +74,7 @@ public class BotII : MonoBehaviour {
                             if (NearestEnemy.tag == "base" && NearestEnemy.GetComponent<TankHealth> ().shield &&
                                 flag != null) {
                                 AggressivenessEnabled = true;
-                                SetDistenation (flag);
+                                SetDestination (flag);
                             }
                             // Within 4 units the bot stops holding still and drives in at gear 2.
                             if (Vector3.Distance (NearestEnemy.position, transform.position) < 4f) {
@@ -123,7 +123,7 @@ public class BotII : MonoBehaviour {
         tm.SetGearValue (value);
     }
 
-    void SetDistenation (Transform target) {
+    void SetDestination (Transform target) {
         if (target != null) {
             if (navPoint != null) {
                 // Spawns the route agent a quarter unit from the bot, toward the side facing away
@@ -158,12 +158,12 @@ public class BotII : MonoBehaviour {
         if (NearestEnemy.tag == "base") {
             if (NearestEnemy.GetComponent<TankHealth> ().shield && flag != null) {
                 AggressivenessEnabled = true;
-                SetDistenation (flag);
+                SetDestination (flag);
             } else {
-                SetDistenation (NearestEnemy);
+                SetDestination (NearestEnemy);
             }
         } else {
-            SetDistenation (NearestEnemy);
+            SetDestination (NearestEnemy);
         }
     }
 

@@ -79,9 +79,9 @@ public class CameraMove : MonoBehaviour {
 
                 // Spread as a percentage of the max-min span: spread 7 with min 6 and max 20 gives
                 // 50%, so ypos is maxDownPos plus half of maxUpPos.
-                float persent = (dist1 * 100f) / (max-min);
+                float percent = (dist1 * 100f) / (max-min);
 
-                float ypos = maxDownPos + (persent * maxUpPos) / 100;
+                float ypos = maxDownPos + (percent * maxUpPos) / 100;
                 cam.position = new Vector3(cam.position.x, Mathf.Lerp(cam.position.y, ypos, Time.fixedDeltaTime*10), cam.position.z);
                 // The centre sum is cleared after use so the next step starts fresh.
                 direction = Vector3.zero;

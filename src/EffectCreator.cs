@@ -27,9 +27,9 @@ public class EffectCreator : MonoBehaviour {
             // CreateTime.
             time = CreateTime;
             if (boxes.Length > 4) return;
-            int num = Random.Range(0, EffectObjects.Length);
+            int index = Random.Range(0, EffectObjects.Length);
             ray();
-            Instantiate(EffectObjects[num],SpawnPoints[n].position,Quaternion.identity);
+            Instantiate(EffectObjects[index],SpawnPoints[n].position,Quaternion.identity);
             Instantiate(CreateFx,SpawnPoints[n].position,Quaternion.identity);
             n++;
             if (n == SpawnPoints.Length) n = 0;

@@ -69,10 +69,10 @@ public class FlagDefend : MonoBehaviour {
 		particles.startColor = teamColors[id];
 
 		// One bar per 10 progress points, e.g. 20 shows two bars.
-		int t = Mathf.FloorToInt(progress / 10);
+		int bars = Mathf.FloorToInt(progress / 10);
 
 		text.text = "";
-		for (int i = 0; i < t; i++) {
+		for (int i = 0; i < bars; i++) {
 			text.text += "I";
 		}
 
@@ -215,21 +215,21 @@ public class FlagDefend : MonoBehaviour {
 			}
 		}
 
-		int t = Mathf.FloorToInt(progress / 10);
+		int bars = Mathf.FloorToInt(progress / 10);
 
 		text.text = "";
-		for (int i = 0; i < t; i++) {
+		for (int i = 0; i < bars; i++) {
 			text.text += "I";
 		}
-		if (t != lastIk && !audio.isPlaying) {
+		if (bars != lastBars && !audio.isPlaying) {
 			audio.clip = changingFx;
 			audio.Play();
 
 			// Pitch rises with each bar, e.g. five bars gives 1.0.
-			audio.pitch = 0.5f + t / 10f;
+			audio.pitch = 0.5f + bars / 10f;
 		}
-		lastIk = t;
+		lastBars = bars;
 	}
-	int lastIk;
+	int lastBars;
 	int lastId;
 }

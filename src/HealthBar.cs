@@ -52,9 +52,9 @@ public class HealthBar : MonoBehaviour {
 		value = 24 + value * 2;
 		spawnText.fontSize = Mathf.FloorToInt(value);
 		Destroy(spawnText.transform.parent.gameObject, value / 100);
-		DamageFall n = spawnText.GetComponent<DamageFall>();
-		n.time = value / 100;
-		n.Set();
+		DamageFall fall = spawnText.GetComponent<DamageFall>();
+		fall.time = value / 100;
+		fall.Set();
 
 	}
 

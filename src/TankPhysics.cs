@@ -36,7 +36,7 @@ public class TankPhysics : MonoBehaviour
 
     float rotating;
 
-    float normalSpeedMultiplayer = 1;
+    float normalSpeedMultiplier = 1;
 
     Vector3 forces;
 
@@ -49,7 +49,7 @@ public class TankPhysics : MonoBehaviour
     RaycastHit hit;
     RaycastHit centerHit;
 
-    float distanceSuface;
+    float distanceSurface;
 
     int stopRotationMultiplier = 1;
 
@@ -102,7 +102,7 @@ public class TankPhysics : MonoBehaviour
             }
             
             // Only the visual body tilts toward the ground normal. The root keeps its own up axis.
-            body.transform.rotation = Quaternion.Lerp(body.rotation, targetRotation, Time.fixedDeltaTime * normalSpeed * normalSpeedMultiplayer);
+            body.transform.rotation = Quaternion.Lerp(body.rotation, targetRotation, Time.fixedDeltaTime * normalSpeed * normalSpeedMultiplier);
         } 
 
 
@@ -126,7 +126,7 @@ public class TankPhysics : MonoBehaviour
         // ground within 3 units, so the tank halts and loses pushes at a ledge.
         if (centerHit.transform != null)
         {
-            distanceSuface = centerHit.distance;
+            distanceSurface = centerHit.distance;
             if (Physics.Raycast(body.transform.position + body.transform.forward * 1.5f + body.transform.up, -body.transform.up, out hit, 3))
             {
                 SetFD();
@@ -190,21 +190,21 @@ public class TankPhysics : MonoBehaviour
 
         if (angle < 10)
         {
-            normalSpeedMultiplayer = 10;
+            normalSpeedMultiplier = 10;
         }
         if (angle < 5)
         {
-            normalSpeedMultiplayer = 5;
+            normalSpeedMultiplier = 5;
         }
         // Because this if/else is last, any angle of 2 or more ends with a multiplier of 1. Only
         // angles under 2 keep 2.
         if (angle < 2)
         {
-            normalSpeedMultiplayer = 2;
+            normalSpeedMultiplier = 2;
         }
         else
         {
-            normalSpeedMultiplayer = 1;
+            normalSpeedMultiplier = 1;
         }
 
 

@@ -12,15 +12,15 @@ public class settings : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        bool enabled = false;
+        bool fpsOn = false;
         // A missing "fps" key reads as 0, so the counter starts off until the player turns it on.
         if (PlayerPrefs.GetInt("fps") == 1)
         {
-            enabled = true;
+            fpsOn = true;
         }
-        fpsCounter.isOn = enabled;
+        fpsCounter.isOn = fpsOn;
 
-        bool enabled2 = false;
+        bool tracksOn = false;
         // Seed the key so a first launch has track effects on; tacksCreate reads this key and
         // removes itself when it is 0.
         if (!PlayerPrefs.HasKey("trackFX"))
@@ -30,9 +30,9 @@ public class settings : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("trackFX") == 1)
         {
-            enabled2 = true;
+            tracksOn = true;
         }
-        tanksTracksFX.isOn = enabled2;
+        tanksTracksFX.isOn = tracksOn;
 
         if (PlayerPrefs.HasKey("quality"))
         {
@@ -58,23 +58,23 @@ public class settings : MonoBehaviour
 
     public void Fps(bool enabled)
     {
-        int num = 0;
+        int value = 0;
         if (enabled)
         {
-            num = 1;
+            value = 1;
         }
-        PlayerPrefs.SetInt("fps", num);
+        PlayerPrefs.SetInt("fps", value);
     }
 
 
     public void tankTrack(bool enabled)
     {
-        int num = 0;
+        int value = 0;
         if (enabled)
         {
-            num = 1;
+            value = 1;
         }
-        PlayerPrefs.SetInt("trackFX", num);
+        PlayerPrefs.SetInt("trackFX", value);
     }
 
 
